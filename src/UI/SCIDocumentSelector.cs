@@ -249,9 +249,9 @@ namespace Evmeria.Orpheus.COMInterface.UI
 
             // We need to invoke the Evmeria Encryption method for decrypting the file here.
             //
-            // Get the directory of assemblies used by the rest of the application and reference it to its folder
+            // Search the scanning application's install folder, where its Encryption.dll is installed
             //
-            DirectoryInfo directory = new DirectoryInfo(@"C:\Apolloscan2\");
+            DirectoryInfo directory = new DirectoryInfo(@"C:\EvmeriaScan2\");
 
             // Find the encryption library anywhere below that folder
             //
