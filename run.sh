@@ -42,7 +42,7 @@ with_standins() {
   mono "$root/stubs/SqlServer/$bin/SqlServer.exe" "$port" "$run/C:/EvmeriaScan2/Database" &
   server=$!
   trap "kill $server 2>/dev/null || true" EXIT
-  until (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null; do sleep 0.2; done
+  until (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null; do kill -0 "$server"; sleep 0.2; done
   cd "$run"
   export MONO_IOMAP=all EVMERIA_RUN_DIR="$run"
   if [ -n "${DISPLAY:-}" ]; then "$@"; else xvfb-run -a "$@"; fi
