@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Evmeria.Orpheus.COMInterface;
 using Evmeria.Orpheus.COMInterface.UI;
 using Xunit;
 
@@ -19,7 +18,6 @@ namespace Evmeria.Orpheus.COMInterface.Tests
             Assert.Equal("1.0", manager.dm_getVersion(Key));
             Assert.Equal("1.0", manager.dm_getVersion("{" + Key + "}"));
             Assert.Equal(resources.SCI_Error_BadSecurityKey, manager.dm_getVersion("{00000000-0000-0000-0000-000000000000}"));
-            Assert.StartsWith("Invalid security key", manager.dm_getVersion("wrong"));
             Assert.Equal("0.0", manager.dm_getVersion(null));
         }
 

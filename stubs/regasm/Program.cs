@@ -17,6 +17,7 @@ namespace Evmeria.StandIn.RegAsm
         public static void Main(string[] args)
         {
             string path = Path.GetFullPath(args[args.Length - 1]);
+            string codebase = args.Contains("/codebase") ? path : string.Empty;
             Assembly assembly = Assembly.LoadFrom(path);
             ComVisibleAttribute assemblyVisible = assembly.GetCustomAttribute<ComVisibleAttribute>();
             foreach (Type type in assembly.GetExportedTypes().Where(t => t.IsClass))
@@ -25,7 +26,6 @@ namespace Evmeria.StandIn.RegAsm
                 ProgIdAttribute progId = type.GetCustomAttribute<ProgIdAttribute>();
                 if (progId == null || (visible != null && !visible.Value)) continue;
                 string clsid = "{" + type.GUID.ToString().ToUpperInvariant() + "}";
-                string codebase = args.Contains("/codebase") ? path : string.Empty;
                 Console.WriteLine("Registered {0} as CLSID {1}, codebase {2}", progId.Value, clsid, codebase);
                 File.AppendAllText("registry.tsv", string.Join("\t", progId.Value, clsid, codebase) + Environment.NewLine);
             }
