@@ -37,11 +37,11 @@ namespace Evmeria.Orpheus.COMInterface.Tests
             using (var form = new CopyErrorForm("There were errors in copying 1/2 files.", "Failed File: A.pdf"))
             {
                 form.Show();
-                Assert.Equal("There were errors in copying 1/2 files.", form.Controls.Find("uiCopyErrorLabel", true)[0].Text);
-                var detail = (TextBox)form.Controls.Find("uiCopyErrorDetailTextBox", true)[0];
+                Assert.Equal("There were errors in copying 1/2 files.", User.Find(form, "uiCopyErrorLabel").Text);
+                var detail = (TextBox)User.Find(form, "uiCopyErrorDetailTextBox");
                 Assert.Equal("Failed File: A.pdf", detail.Text);
                 Assert.Equal(ScrollBars.Vertical, detail.ScrollBars);
-                ((Button)form.Controls.Find("uiErrorsOkayButton", true)[0]).PerformClick();
+                ((Button)User.Find(form, "uiErrorsOkayButton")).PerformClick();
                 Assert.False(form.Visible);
             }
         }

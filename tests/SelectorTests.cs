@@ -84,8 +84,11 @@ namespace Evmeria.Orpheus.COMInterface.Tests
             bool[] state = null;
             GetDocuments(InterfaceTests.Key, User.Answer(DialogResult.OK), f =>
             {
-                state = new[] { "uiNoDocumentsFoundLabel", "uiSendButton", "uiSelectAllButton", "uiDeselectAllButton" }
-                    .Select(n => n == "uiNoDocumentsFoundLabel" ? User.Find(f, n).Visible : User.Find(f, n).Enabled).ToArray();
+                state = new[]
+                {
+                    User.Find(f, "uiNoDocumentsFoundLabel").Visible, User.Find(f, "uiSendButton").Enabled,
+                    User.Find(f, "uiSelectAllButton").Enabled, User.Find(f, "uiDeselectAllButton").Enabled
+                };
                 f.Close();
             });
             Assert.Equal(new[] { "No unknown clinical documents found.\r\nAll documents already exist in EvmeriaScan 2" }, User.Messages);
