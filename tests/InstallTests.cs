@@ -19,8 +19,8 @@ namespace Evmeria.Orpheus.COMInterface.Tests
                 installer.Commit(state);
             }
             // Commit starts regasm without waiting for it.
-            for (int i = 0; i < 100 && !File.Exists("registry.tsv"); i++) Thread.Sleep(100);
-            Thread.Sleep(200);
+            for (int i = 0; i < 100 && !(File.Exists("registry.tsv") && File.ReadAllText("registry.tsv").EndsWith("\n")); i++)
+                Thread.Sleep(100);
             Assert.Equal("Evmeria.SCIDocumentManager\t{62EC4C0F-E2FC-4356-969A-783823DF5E5A}\t" + typeof(SCIDocumentManager).Assembly.Location,
                 File.ReadAllText("registry.tsv").Trim());
         }
