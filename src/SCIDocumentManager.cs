@@ -118,6 +118,11 @@ namespace Evmeria.Orpheus.COMInterface
                         // On this path the ref parameters keep the values the caller passed in.
                         MessageBox.Show(ex.ToString());
                     }
+                    finally
+                    {
+                        // A modal form is not disposed when it closes.
+                        frmDocSelector.Dispose();
+                    }
                 }
                 else
                 {

@@ -104,20 +104,40 @@ namespace Evmeria.Orpheus.COMInterface.Tests
             Assert.Equal(new object[] { new SCIResourceHandler().SCI_Error_BadSecurityKey, 0 }, result);
         }
 
+        private static void DoubleClickRow(Form form, int row)
+        {
+            typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(User.Find(form, "uiDocumentDataGrid"), new object[] { new DataGridViewCellEventArgs(1, row) });
+        }
+
         [Fact]
-        public void PreviewDecryptsTheStoredFileBeforeHandingItToTheViewer()
+        public void PreviewDecryptsTheStoredFileBeforeHandingItToTheViewerAndDeletesTheCopyAfterwards()
         {
             User.InRunFolder("1001");
-            File.Delete("SCIPreviewTemp.txt");
+            string preview = null;
             // Double-clicks the encrypted document's row; Mono then refuses the hand-off to a viewer.
-            GetDocuments(InterfaceTests.Key, f =>
-            {
-                DataGridView grid = (DataGridView)User.Find(f, "uiDocumentDataGrid");
-                typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(grid, new object[] { new DataGridViewCellEventArgs(1, 1) });
-            }, User.Answer(DialogResult.OK), f => f.Close());
+            GetDocuments(InterfaceTests.Key, f => DoubleClickRow(f, 1), User.Answer(DialogResult.OK),
+                f => { preview = File.ReadAllText("SCIPreviewTemp.txt"); f.Close(); });
             Assert.Single(User.Messages);
-            Assert.Equal("Referral letter for Ann Example.\n", File.ReadAllText("SCIPreviewTemp.txt"));
+            Assert.Equal("Referral letter for Ann Example.\n", preview);
+            Assert.False(File.Exists("SCIPreviewTemp.txt"));
+        }
+
+        [Fact]
+        public void PreviewWithoutTheEncryptionLibraryShowsThePreviewError()
+        {
+            User.InRunFolder("1001");
+            string library = "C:/EvmeriaScan2/Program/Encryption.dll";
+            File.Move(library, library + ".absent");
+            try
+            {
+                GetDocuments(InterfaceTests.Key, f => DoubleClickRow(f, 0), User.Answer(DialogResult.OK), f => f.Close());
+            }
+            finally
+            {
+                File.Move(library + ".absent", library);
+            }
+            Assert.Equal(new[] { "Unable to preview file at filepath.  Check the file exists at the path shown" }, User.Messages);
         }
     }
 }

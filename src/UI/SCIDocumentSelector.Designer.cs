@@ -17,6 +17,12 @@ namespace Evmeria.Orpheus.COMInterface.UI
             {
                 components.Dispose();
             }
+            foreach (string previewFile in previewFiles)
+            {
+                // A viewer that still holds the copy open keeps it.
+                try { System.IO.File.Delete(previewFile); }
+                catch (System.IO.IOException) { }
+            }
             base.Dispose(disposing);
         }
 

@@ -35,6 +35,10 @@ namespace Evmeria.Orpheus.COMInterface.UI
         //
         private bool previewIsLocked = false;
 
+        // Decrypted preview copies written so far, deleted in Dispose
+        //
+        private readonly List<string> previewFiles = new List<string>();
+
         #endregion
 
         #region "Constructors"
@@ -249,28 +253,33 @@ namespace Evmeria.Orpheus.COMInterface.UI
 
             // We need to invoke the Evmeria Encryption method for decrypting the file here.
             //
-            // Search the scanning application's install folder, where its Encryption.dll is installed
-            //
-            DirectoryInfo directory = new DirectoryInfo(@"C:\EvmeriaScan2\");
-
-            // Find the encryption library anywhere below that folder
-            //
-            FileInfo[] executable = directory.GetFiles("Encryption.dll", SearchOption.AllDirectories);
-
-            // Nail a reference into the executable
-            //
-            Assembly encryptionAssembly = Assembly.LoadFrom(executable.First().FullName);
-
-            // Load the Encryption Evmeria Library
-            //
-            Type encrypt = encryptionAssembly.GetType("Evmeria.Library.Encryption");
-
-            // Invoke the Encryption library's DecryptFile Method
-            //
-            // It handles any errors itself
+            // A missing folder or library, like any failure other than DecryptFile's own, goes to
+            // the last catch and its preview error.
             //
             try
             {
+                // Search the scanning application's install folder, where its Encryption.dll is installed
+                //
+                DirectoryInfo directory = new DirectoryInfo(@"C:\EvmeriaScan2\");
+
+                // Find the encryption library anywhere below that folder
+                //
+                FileInfo[] executable = directory.GetFiles("Encryption.dll", SearchOption.AllDirectories);
+
+                // Nail a reference into the executable
+                //
+                Assembly encryptionAssembly = Assembly.LoadFrom(executable.First().FullName);
+
+                // Load the Encryption Evmeria Library
+                //
+                Type encrypt = encryptionAssembly.GetType("Evmeria.Library.Encryption");
+
+                // Invoke the Encryption library's DecryptFile Method
+                //
+                // It handles any errors itself
+                //
+                // The plaintext copy is deleted when this form is disposed.
+                previewFiles.Add(Path.GetFullPath(filePart));
                 // DecryptFile is called as a static method (null target) with the extensionless
                 // source path and a relative target such as SCIPreviewTemp.pdf. DoPreview then
                 // opens that same relative name, so both calls resolve it against the process's
