@@ -116,10 +116,10 @@ namespace Evmeria.Orpheus.COMInterface
                     {
                         // Every failed lookup leaves patientID at 0. No row makes ExecuteScalar
                         // return null, so ToString throws. A DBNull or non-numeric value makes
-                        // int.Parse throw.
+                        // int.Parse throw. A database error goes on to the outer catch.
                         patientID = int.Parse(cmd.ExecuteScalar().ToString());
                     }
-                    catch (Exception)
+                    catch (Exception exception) when (!(exception is SqlException))
                     { }
                     if (patientID == 0)
                     {
@@ -252,19 +252,23 @@ namespace Evmeria.Orpheus.COMInterface
             cmd.CommandType = CommandType.StoredProcedure;            
             
             cmd.Parameters.AddWithValue("@PatientClinicalID", patient.patientClinicalID);
-            sqlConnection.Open();
-
-            // The table's columns come from the stored procedure's result set. GetDocumentData
-            // relies on it returning "Clinical File Name" and "File Extension".
-            SqlDataReader sqlReader = cmd.ExecuteReader();
-            DataTable returnTable = new DataTable();
-            using (sqlReader)
+            // The connection is closed even when the procedure or the load throws.
+            using (sqlConnection)
             {
-                returnTable.Load(sqlReader);
+                sqlConnection.Open();
+
+                // The table's columns come from the stored procedure's result set. GetDocumentData
+                // relies on it returning "Clinical File Name" and "File Extension".
+                SqlDataReader sqlReader = cmd.ExecuteReader();
+                DataTable returnTable = new DataTable();
+                using (sqlReader)
+                {
+                    returnTable.Load(sqlReader);
+                }
+                sqlReader.Close();
+                sqlConnection.Close();
+                return returnTable;
             }
-            sqlReader.Close();
-            sqlConnection.Close();
-            return returnTable;
         }
                 
         /// <summary>
