@@ -37,7 +37,7 @@ namespace Evmeria.Orpheus.COMInterface.UI
 
         // Decrypted preview copies written so far, deleted in Dispose
         //
-        private readonly List<string> previewFiles = new List<string>();
+        private readonly HashSet<string> previewFiles = new HashSet<string>();
 
         #endregion
 
@@ -274,12 +274,13 @@ namespace Evmeria.Orpheus.COMInterface.UI
                 //
                 Type encrypt = encryptionAssembly.GetType("Evmeria.Library.Encryption");
 
+                // The plaintext copy is deleted when this form is disposed.
+                previewFiles.Add(Path.GetFullPath(filePart));
+
                 // Invoke the Encryption library's DecryptFile Method
                 //
                 // It handles any errors itself
                 //
-                // The plaintext copy is deleted when this form is disposed.
-                previewFiles.Add(Path.GetFullPath(filePart));
                 // DecryptFile is called as a static method (null target) with the extensionless
                 // source path and a relative target such as SCIPreviewTemp.pdf. DoPreview then
                 // opens that same relative name, so both calls resolve it against the process's
