@@ -141,7 +141,7 @@ namespace Evmeria.Orpheus.COMInterface
                 catch (Exception exception)
                 {
                     // Display the error to bring it to the user's attention
-                    MessageBox.Show("There was an error accessing the EvmeriaScan2 Database: " + exception.Message.ToString(), "Database Error");
+                    MessageBox.Show("There was an error accessing the EvmeriaScan2 Database: " + exception.Message, "Database Error");
                     return 0;
                 }
                 finally

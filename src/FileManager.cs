@@ -120,7 +120,7 @@ namespace Evmeria.Orpheus.COMInterface
                     if (sbFileList.Length > 0)
                     {
                         // Drops the trailing pipe left by the last entry.
-                        DocumentList = string.Format("{0}", sbFileList.ToString().Remove(sbFileList.Length - 1, 1));
+                        DocumentList = sbFileList.ToString().Remove(sbFileList.Length - 1, 1);
                         DocumentListCount = numberOfFilesValid;
                     }
                     // Any failure returns false, even though the files that did succeed are still

@@ -37,7 +37,7 @@ namespace Evmeria.Orpheus.COMInterface
         {
             try
             {
-                if (SecurityKeyIsOk((string)securityKey))
+                if (SecurityKeyIsOk(securityKey))
                 {
                     return resourceHandler.SCI_Interface_Version;
                 }
@@ -55,11 +55,11 @@ namespace Evmeria.Orpheus.COMInterface
         {
             try
             {
-                if (SecurityKeyIsOk((string)securityKey))
+                if (SecurityKeyIsOk(securityKey))
                 {
                     // A string argument is compared with the enum's member names case-sensitively.
                     // A null capability throws, which the outer catch turns into false.
-                    if (Enum.IsDefined(typeof(Capabilities), (object)capability))
+                    if (Enum.IsDefined(typeof(Capabilities), capability))
                     {
                         return true;
 
@@ -81,7 +81,7 @@ namespace Evmeria.Orpheus.COMInterface
 
             try
             {
-                if (SecurityKeyIsOk((string)securityKey))
+                if (SecurityKeyIsOk(securityKey))
                 {
                     // Manually set the config file used by our Path getters to the expected default location                    
                     AppDomain.CurrentDomain.SetData("APP_CONFIG_FILE", @"C:\EvmeriaScan2\Program\EvmeriaScan2.exe.config");

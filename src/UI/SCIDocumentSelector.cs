@@ -65,7 +65,7 @@ namespace Evmeria.Orpheus.COMInterface.UI
             }
             else
             {
-                patient.patientClinicalID = clinicalID.ToString();
+                patient.patientClinicalID = clinicalID;
                 this.Focus();
             }
 
@@ -202,7 +202,7 @@ namespace Evmeria.Orpheus.COMInterface.UI
             fullFilePath.AppendFormat("{0}", uiDocumentDataGrid.Rows[rowindex].Cells["File Name"].Value.ToString());
             fullFilePath.AppendFormat("{0}", uiDocumentDataGrid.Rows[rowindex].Cells["File Extension"].Value.ToString());
 
-            return String.Format("{0}", fullFilePath.ToString());
+            return fullFilePath.ToString();
         }
 
         /// <summary>
@@ -351,7 +351,7 @@ namespace Evmeria.Orpheus.COMInterface.UI
                     // Launch errors, such as no program being registered for the extension, are
                     // reported here and not rethrown. PreviewFile's catch blocks therefore never
                     // see them.
-                    MessageBox.Show(ex.Message.ToString(), "Error previewing file");
+                    MessageBox.Show(ex.Message, "Error previewing file");
                 }
                 finally
                 {
@@ -551,7 +551,7 @@ namespace Evmeria.Orpheus.COMInterface.UI
                 // Extract full filename + path from our string builder method
                 //
                 int rowIndex = e.RowIndex;
-                string quickFilePath = string.Format("{0}", ConstructFullFilePath(rowIndex));
+                string quickFilePath = ConstructFullFilePath(rowIndex);
                 string extPath = GetFileExtension(rowIndex);
                 string filePath = GetFileName(rowIndex);
 
