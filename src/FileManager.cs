@@ -60,12 +60,12 @@ namespace Evmeria.Orpheus.COMInterface
                         // object.
                         string SCIfilePath = sciDoc.docFullFilePath.Clone().ToString();
                         // Strip off the file extension, leave that to the COM procedures
-                        int filePathExtension = sciDoc.docFullFilePath.LastIndexOf(".");
+                        int lastFileExtIndex = sciDoc.docFullFilePath.LastIndexOf(".");
                         // Only the part after the last dot is removed, and a path with no dot is
                         // passed on unchanged.
-                        if (filePathExtension >= 0)
+                        if (lastFileExtIndex >= 0)
                         {
-                            sciDoc.docFullFilePath = sciDoc.docFullFilePath.Substring(0, filePathExtension);
+                            sciDoc.docFullFilePath = sciDoc.docFullFilePath.Substring(0, lastFileExtIndex);
                         }
 
                         try

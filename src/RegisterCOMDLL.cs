@@ -29,11 +29,11 @@ namespace Evmeria.Orpheus.COMInterface
         public override void Commit (IDictionary savedState)
         {
             base.Commit(savedState);
-            String framework_dir=RuntimeEnvironment.GetRuntimeDirectory()+"regasm.exe";
+            String regasmPath=RuntimeEnvironment.GetRuntimeDirectory()+"regasm.exe";
             String location = System.Reflection.Assembly.GetExecutingAssembly().Location;
             // The location is wrapped in quotes so that a path containing spaces reaches regasm as
             // a single argument. Process.Start returns without waiting for regasm to finish.
-            Process.Start(framework_dir, "/codebase \"" + location + "\"");
+            Process.Start(regasmPath, "/codebase \"" + location + "\"");
         }
 
         [SecurityPermission(SecurityAction.Demand)]

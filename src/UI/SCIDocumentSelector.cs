@@ -228,9 +228,8 @@ namespace Evmeria.Orpheus.COMInterface.UI
         }
 
         /// <summary>
-        /// The folder search and executable.First() run before the try block. If no Encryption.dll
-        /// is found, or the folder is missing, the exception leaves this method instead of reaching
-        /// the message boxes.
+        /// The folder search and executable.First() run inside the try block, so a missing folder
+        /// or Encryption.dll ends in the preview error message.
         /// </summary>
         private void PreviewFile(string filePath, string fileName, string fileExtension)
         {
@@ -551,11 +550,11 @@ namespace Evmeria.Orpheus.COMInterface.UI
                 // Extract full filename + path from our string builder method
                 //
                 int rowIndex = e.RowIndex;
-                string quickFilePath = ConstructFullFilePath(rowIndex);
-                string extPath = GetFileExtension(rowIndex);
-                string filePath = GetFileName(rowIndex);
+                string fullFilePath = ConstructFullFilePath(rowIndex);
+                string fileExtension = GetFileExtension(rowIndex);
+                string fileName = GetFileName(rowIndex);
 
-                PreviewFile(quickFilePath, filePath, extPath);
+                PreviewFile(fullFilePath, fileName, fileExtension);
                 this.Focus();
             }
         }
