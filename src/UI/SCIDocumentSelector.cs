@@ -252,9 +252,6 @@ namespace Evmeria.Orpheus.COMInterface.UI
 
             // We need to invoke the Evmeria Encryption method for decrypting the file here.
             //
-            // A missing folder or library, like any failure other than DecryptFile's own, goes to
-            // the last catch and its preview error.
-            //
             try
             {
                 // Search the scanning application's install folder, where its Encryption.dll is installed
